@@ -11,10 +11,6 @@ using Microsoft.Xna.Framework.GamerServices;
 using YAUTLFPSG.Screen;
 using YAUTLFPSG.Misc;
 
-using System.Windows;
-using System.Windows.Forms; 
-
-using YAUTLFPSG_Settings;
 #endregion
 
 namespace YAUTLFPSG
@@ -41,8 +37,12 @@ namespace YAUTLFPSG
         {
             // The settings dialog runs before the graphics device manager is created. Exit only
             // requests shutdown, so the rest of the constructor still runs after an abort.
-            Settings ois = new Settings(true);
-            if (ois.ShowDialog() == DialogResult.Abort)
+            // The dialog is its own Windows Forms program beside the game; its exit code is its
+            // DialogResult, and 3 is Abort.
+            string settings = System.IO.Path.Combine(AppContext.BaseDirectory, "YAUTLFPSG_Settings.exe");
+            System.Diagnostics.Process ois = OperatingSystem.IsWindows() ? System.Diagnostics.Process.Start(settings) : System.Diagnostics.Process.Start("mono", "\"" + settings + "\"");
+            ois.WaitForExit();
+            if (ois.ExitCode == 3)
                 this.Exit();
 
             // Verschiedene Einstellungen

@@ -1,5 +1,4 @@
 using Microsoft.Xna.Framework;
-using FarseerPhysics.Collision.Shapes;
 using FarseerPhysics.Dynamics;
 using FarseerPhysics.Factories;
 

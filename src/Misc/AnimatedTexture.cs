@@ -9,7 +9,6 @@ using Microsoft.Xna.Framework.Audio;
 
 using FarseerPhysics.Dynamics;     // Körper
 using FarseerPhysics.Factories;    // BodyFactory
-using FarseerPhysics.Collision;    // World
 using FarseerPhysics.Common;       // Farbe, Texture
 #endregion
 

@@ -4,7 +4,6 @@ using FarseerPhysics.Dynamics;
 using Microsoft.Xna.Framework;
 using YAUTLFPSG;
 using YAUTLFPSG.Tetrominoes;
-using YAUTLFPSG.Tetrominoes.Generator;
 
 namespace YAUTLFPSG.Misc
 {
@@ -40,7 +39,7 @@ namespace YAUTLFPSG.Misc
                     // The time limit is 60000 in every adventure stage here, the same unit that
                     // the second mode counts down in steps of 5000.
                     Common.CurrentLevel.AvailableTime = 60000;
-                    Common.CurrentLevel.BackgroundTexture = YAUTLFPSG.Textures.Black;
+                    Common.CurrentLevel.BackgroundTexture = Textures.Black;
                     // RectangleF takes x, y, width and height in grid cells. Here the exit covers
                     // columns 15–16 and rows 4–5, resting on the grass placed at rows 6 and 7 of
                     // those columns.
@@ -105,7 +104,7 @@ namespace YAUTLFPSG.Misc
                     // generators used in other stages.
                     Common.CurrentLevel.TetrominoGenerator = new YAUTLFPSG.Tetrominoes.Generator.Ordered(shapesL2, YAUTLFPSG.Misc.Assembly.GetBasicColors());
                     Common.CurrentLevel.AvailableTime = 60000;
-                    Common.CurrentLevel.BackgroundTexture = YAUTLFPSG.Textures.Black;
+                    Common.CurrentLevel.BackgroundTexture = Textures.Black;
                     Common.CurrentLevel.Exits.Add(new RectangleF(15f, 6f, 2f, 2f));
                     Common.CurrentLevel.PlayerStartPositions = new List<Point>();
                     Common.CurrentLevel.PlayerStartPositions.Add(new Point(1, 7));
@@ -156,7 +155,7 @@ namespace YAUTLFPSG.Misc
                     shapesL3.Add(new YAUTLFPSG.Tetrominoes.TetrominoShape(YAUTLFPSG.Tetrominoes.Tetromino.BasicShapes.O));
                     Common.CurrentLevel.TetrominoGenerator = new YAUTLFPSG.Tetrominoes.Generator.Ordered(shapesL3, YAUTLFPSG.Misc.Assembly.GetBasicColors());
                     Common.CurrentLevel.AvailableTime = 60000;
-                    Common.CurrentLevel.BackgroundTexture = YAUTLFPSG.Textures.Black;
+                    Common.CurrentLevel.BackgroundTexture = Textures.Black;
                     Common.CurrentLevel.Exits.Add(new RectangleF(15f, 6f, 2f, 2f));
                     Common.CurrentLevel.PlayerStartPositions = new List<Point>();
                     // Two start spots are on row 7 and two are on row 5. Each pair sits inside the
@@ -209,7 +208,7 @@ namespace YAUTLFPSG.Misc
                     shapesL4.Add(new YAUTLFPSG.Tetrominoes.TetrominoShape(YAUTLFPSG.Tetrominoes.Tetromino.BasicShapes.O));
                     Common.CurrentLevel.TetrominoGenerator = new YAUTLFPSG.Tetrominoes.Generator.Random(shapesL4, YAUTLFPSG.Misc.Assembly.GetBasicColors());
                     Common.CurrentLevel.AvailableTime = 60000;
-                    Common.CurrentLevel.BackgroundTexture = YAUTLFPSG.Textures.Black;
+                    Common.CurrentLevel.BackgroundTexture = Textures.Black;
                     // The exit is in the top-left corner while every start spot is in the
                     // bottom-right. All start directions are false, unlike the true used by stages
                     // that start on the left.
@@ -237,7 +236,7 @@ namespace YAUTLFPSG.Misc
                         // + 0.5 and row + 0.5. For example, column 3 on row RelativeHeight − 1 is
                         // centred at x 3.5, y RelativeHeight − 0.5.
                         Common.CurrentLevel.LevelElements[i].Data[Common.RelativeHeight - 1] =
-                        LevelElement.CreateBlock(new Vector2((float)i + 0.5f, (float)(Common.RelativeHeight - 1) + 0.5f), BodyType.Static, YAUTLFPSG.LevelElement.ElementType.Grass);
+                        LevelElement.CreateBlock(new Vector2((float)i + 0.5f, (float)(Common.RelativeHeight - 1) + 0.5f), BodyType.Static, LevelElement.ElementType.Grass);
                     }
                     // The row counts shrink going up (17, 8, 9, 4, 5, 2, 3 cells), which builds a
                     // stepped slope rising toward the exit on the left. Spikes sit at the edges of
@@ -245,7 +244,7 @@ namespace YAUTLFPSG.Misc
                     for (int i = 0; i < 8; i++)
                     {
                         Common.CurrentLevel.LevelElements[i].Data[Common.RelativeHeight - 2] =
-                        LevelElement.CreateBlock(new Vector2((float)i + 0.5f, (float)(Common.RelativeHeight - 2) + 0.5f), BodyType.Static, YAUTLFPSG.LevelElement.ElementType.Grass);
+                        LevelElement.CreateBlock(new Vector2((float)i + 0.5f, (float)(Common.RelativeHeight - 2) + 0.5f), BodyType.Static, LevelElement.ElementType.Grass);
                     }
                     // Placed between filling row RelativeHeight − 2 and row RelativeHeight − 3.
                     // The spike goes at column 8, row 9, just past the end of the eight-cell row.
@@ -253,29 +252,29 @@ namespace YAUTLFPSG.Misc
                     for (int i = 0; i < 9; i++)
                     {
                         Common.CurrentLevel.LevelElements[i].Data[Common.RelativeHeight - 3] =
-                        LevelElement.CreateBlock(new Vector2((float)i + 0.5f, (float)(Common.RelativeHeight - 3) + 0.5f), BodyType.Static, YAUTLFPSG.LevelElement.ElementType.Grass);
+                        LevelElement.CreateBlock(new Vector2((float)i + 0.5f, (float)(Common.RelativeHeight - 3) + 0.5f), BodyType.Static, LevelElement.ElementType.Grass);
                     }
                     for (int i = 0; i < 4; i++)
                     {
                         Common.CurrentLevel.LevelElements[i].Data[Common.RelativeHeight - 4] =
-                        LevelElement.CreateBlock(new Vector2((float)i + 0.5f, (float)(Common.RelativeHeight - 4) + 0.5f), BodyType.Static, YAUTLFPSG.LevelElement.ElementType.Grass);
+                        LevelElement.CreateBlock(new Vector2((float)i + 0.5f, (float)(Common.RelativeHeight - 4) + 0.5f), BodyType.Static, LevelElement.ElementType.Grass);
                     }
                     Common.CurrentLevel.AddElement(4, 7, LevelElement.ElementType.SpikeRight);
                     for (int i = 0; i < 5; i++)
                     {
                         Common.CurrentLevel.LevelElements[i].Data[Common.RelativeHeight - 5] =
-                        LevelElement.CreateBlock(new Vector2((float)i + 0.5f, (float)(Common.RelativeHeight - 5) + 0.5f), BodyType.Static, YAUTLFPSG.LevelElement.ElementType.Grass);
+                        LevelElement.CreateBlock(new Vector2((float)i + 0.5f, (float)(Common.RelativeHeight - 5) + 0.5f), BodyType.Static, LevelElement.ElementType.Grass);
                     }
                     for (int i = 0; i < 2; i++)
                     {
                         Common.CurrentLevel.LevelElements[i].Data[Common.RelativeHeight - 6] =
-                        LevelElement.CreateBlock(new Vector2((float)i + 0.5f, (float)(Common.RelativeHeight - 6) + 0.5f), BodyType.Static, YAUTLFPSG.LevelElement.ElementType.Grass);
+                        LevelElement.CreateBlock(new Vector2((float)i + 0.5f, (float)(Common.RelativeHeight - 6) + 0.5f), BodyType.Static, LevelElement.ElementType.Grass);
                     }
                     Common.CurrentLevel.AddElement(2, 5, LevelElement.ElementType.SpikeRight);
                     for (int i = 0; i < 3; i++)
                     {
                         Common.CurrentLevel.LevelElements[i].Data[Common.RelativeHeight - 7] =
-                        LevelElement.CreateBlock(new Vector2((float)i + 0.5f, (float)(Common.RelativeHeight - 7) + 0.5f), BodyType.Static, YAUTLFPSG.LevelElement.ElementType.Grass);
+                        LevelElement.CreateBlock(new Vector2((float)i + 0.5f, (float)(Common.RelativeHeight - 7) + 0.5f), BodyType.Static, LevelElement.ElementType.Grass);
                     }
                     // The two clouds at (15, 1) and (13, 2) are the only terrain in the upper
                     // right.
@@ -298,7 +297,7 @@ namespace YAUTLFPSG.Misc
                     shapesL5.Add(new YAUTLFPSG.Tetrominoes.TetrominoShape(YAUTLFPSG.Tetrominoes.Tetromino.BasicShapes.Bomb));
                     Common.CurrentLevel.TetrominoGenerator = new YAUTLFPSG.Tetrominoes.Generator.Ordered(shapesL5, YAUTLFPSG.Misc.Assembly.GetBasicColors());
                     Common.CurrentLevel.AvailableTime = 60000;
-                    Common.CurrentLevel.BackgroundTexture = YAUTLFPSG.Textures.Black;
+                    Common.CurrentLevel.BackgroundTexture = Textures.Black;
                     Common.CurrentLevel.Exits.Add(new RectangleF(0f, 2f, 2f, 2f));
                     Common.CurrentLevel.PlayerStartPositions = new List<Point>();
                     Common.CurrentLevel.PlayerStartPositions.Add(new Point(16, 9));
@@ -321,7 +320,7 @@ namespace YAUTLFPSG.Misc
                         // Row RelativeHeight − 1 is written directly, while the rows above use
                         // AddElement. Both kinds of placement have to address the same grid.
                         Common.CurrentLevel.LevelElements[i].Data[Common.RelativeHeight - 1] =
-                        LevelElement.CreateBlock(new Vector2((float)i + 0.5f, (float)(Common.RelativeHeight - 1) + 0.5f), BodyType.Static, YAUTLFPSG.LevelElement.ElementType.Brick);
+                        LevelElement.CreateBlock(new Vector2((float)i + 0.5f, (float)(Common.RelativeHeight - 1) + 0.5f), BodyType.Static, LevelElement.ElementType.Brick);
                     }
                     // Columns 9 and 11–16 stay open on rows 8–9. The brick column at 10 forms a
                     // step two cells high next to the start spots on row 9.
@@ -351,7 +350,7 @@ namespace YAUTLFPSG.Misc
                     // Only the I2 shape is offered, so every block that falls in this stage is I2.
                     Common.CurrentLevel.TetrominoGenerator = new YAUTLFPSG.Tetrominoes.Generator.Random(shapesL6, YAUTLFPSG.Misc.Assembly.GetBasicColors());
                     Common.CurrentLevel.AvailableTime = 60000;
-                    Common.CurrentLevel.BackgroundTexture = YAUTLFPSG.Textures.Black;
+                    Common.CurrentLevel.BackgroundTexture = Textures.Black;
                     // The exit is at the top right, columns 15–16, rows 0–1. The clouds rise
                     // toward it from the floor: rows 8, 7, 4 and then 3 at column 15.
                     Common.CurrentLevel.Exits.Add(new RectangleF(15f, 0f, 2f, 2f));
@@ -391,7 +390,7 @@ namespace YAUTLFPSG.Misc
                     shapesL7.Add(new YAUTLFPSG.Tetrominoes.TetrominoShape(YAUTLFPSG.Tetrominoes.Tetromino.BasicShapes.O));
                     Common.CurrentLevel.TetrominoGenerator = new YAUTLFPSG.Tetrominoes.Generator.Random(shapesL7, YAUTLFPSG.Misc.Assembly.GetBasicColors());
                     Common.CurrentLevel.AvailableTime = 60000;
-                    Common.CurrentLevel.BackgroundTexture = YAUTLFPSG.Textures.Black;
+                    Common.CurrentLevel.BackgroundTexture = Textures.Black;
                     // The exit at rows 8–9 lies below the grass shelf on row 5, while all start
                     // spots are on row 0 above the shelf.
                     Common.CurrentLevel.Exits.Add(new RectangleF(0f, 8f, 2f, 2f));
@@ -457,7 +456,7 @@ namespace YAUTLFPSG.Misc
                     shapesL8.Add(new YAUTLFPSG.Tetrominoes.TetrominoShape(YAUTLFPSG.Tetrominoes.Tetromino.BasicShapes.T));
                     Common.CurrentLevel.TetrominoGenerator = new YAUTLFPSG.Tetrominoes.Generator.Random(shapesL8, YAUTLFPSG.Misc.Assembly.GetBasicColors());
                     Common.CurrentLevel.AvailableTime = 60000;
-                    Common.CurrentLevel.BackgroundTexture = YAUTLFPSG.Textures.Black;
+                    Common.CurrentLevel.BackgroundTexture = Textures.Black;
                     Common.CurrentLevel.Exits.Add(new RectangleF(0f, 2f, 2f, 2f));
                     Common.CurrentLevel.PlayerStartPositions = new List<Point>();
                     Common.CurrentLevel.PlayerStartPositions.Add(new Point(16, 9));
@@ -489,7 +488,7 @@ namespace YAUTLFPSG.Misc
                     shapesL9.Add(new YAUTLFPSG.Tetrominoes.TetrominoShape(YAUTLFPSG.Tetrominoes.Tetromino.BasicShapes.J));
                     Common.CurrentLevel.TetrominoGenerator = new YAUTLFPSG.Tetrominoes.Generator.Ordered(shapesL9, YAUTLFPSG.Misc.Assembly.GetBasicColors());
                     Common.CurrentLevel.AvailableTime = 60000;
-                    Common.CurrentLevel.BackgroundTexture = YAUTLFPSG.Textures.Black;
+                    Common.CurrentLevel.BackgroundTexture = Textures.Black;
                     Common.CurrentLevel.Exits.Add(new RectangleF(8f, 8f, 2f, 2f));
                     Common.CurrentLevel.PlayerStartPositions = new List<Point>();
                     // The start spots are listed in the order 6, 9, 7, 10, and the directions
@@ -535,7 +534,7 @@ namespace YAUTLFPSG.Misc
                     shapesL10.Add(new YAUTLFPSG.Tetrominoes.TetrominoShape(YAUTLFPSG.Tetrominoes.Tetromino.BasicShapes.O));
                     Common.CurrentLevel.TetrominoGenerator = new YAUTLFPSG.Tetrominoes.Generator.Random(shapesL10, YAUTLFPSG.Misc.Assembly.GetBasicColors());
                     Common.CurrentLevel.AvailableTime = 60000;
-                    Common.CurrentLevel.BackgroundTexture = YAUTLFPSG.Textures.Black;
+                    Common.CurrentLevel.BackgroundTexture = Textures.Black;
                     Common.CurrentLevel.Exits.Add(new RectangleF(15f, 2f, 2f, 2f));
                     Common.CurrentLevel.PlayerStartPositions = new List<Point>();
                     // The start spots are in pairs on rows 3 and 1. Each pair rests on a brick
@@ -635,7 +634,7 @@ namespace YAUTLFPSG.Misc
                     shapesL11.Add(new YAUTLFPSG.Tetrominoes.TetrominoShape(YAUTLFPSG.Tetrominoes.Tetromino.BasicShapes.Bomb));
                     Common.CurrentLevel.TetrominoGenerator = new YAUTLFPSG.Tetrominoes.Generator.Random(shapesL11, YAUTLFPSG.Misc.Assembly.GetBasicColors());
                     Common.CurrentLevel.AvailableTime = 60000;
-                    Common.CurrentLevel.BackgroundTexture = YAUTLFPSG.Textures.Black;
+                    Common.CurrentLevel.BackgroundTexture = Textures.Black;
                     // The exit at (3, 9) lies inside the crate mass, so it cannot be reached until
                     // crates are cleared.
                     Common.CurrentLevel.Exits.Add(new RectangleF(3f, 9f, 2f, 2f));
@@ -684,7 +683,7 @@ namespace YAUTLFPSG.Misc
                     shapesL12.Add(new YAUTLFPSG.Tetrominoes.TetrominoShape(YAUTLFPSG.Tetrominoes.Tetromino.BasicShapes.X));
                     Common.CurrentLevel.TetrominoGenerator = new YAUTLFPSG.Tetrominoes.Generator.Random(shapesL12, YAUTLFPSG.Misc.Assembly.GetBasicColors());
                     Common.CurrentLevel.AvailableTime = 60000;
-                    Common.CurrentLevel.BackgroundTexture = YAUTLFPSG.Textures.Black;
+                    Common.CurrentLevel.BackgroundTexture = Textures.Black;
                     // The exit at (5, 1) sits right on the clouds at (5, 3) and (6, 3), which form
                     // its two-cell base.
                     Common.CurrentLevel.Exits.Add(new RectangleF(5f, 1f, 2f, 2f));
@@ -722,7 +721,7 @@ namespace YAUTLFPSG.Misc
                     shapesL13.Add(new YAUTLFPSG.Tetrominoes.TetrominoShape(YAUTLFPSG.Tetrominoes.Tetromino.BasicShapes.Bomb));
                     Common.CurrentLevel.TetrominoGenerator = new YAUTLFPSG.Tetrominoes.Generator.Ordered(shapesL13, YAUTLFPSG.Misc.Assembly.GetBasicColors());
                     Common.CurrentLevel.AvailableTime = 60000;
-                    Common.CurrentLevel.BackgroundTexture = YAUTLFPSG.Textures.Black;
+                    Common.CurrentLevel.BackgroundTexture = Textures.Black;
                     Common.CurrentLevel.Exits.Add(new RectangleF(15f, 0f, 2f, 2f));
                     Common.CurrentLevel.PlayerStartPositions = new List<Point>();
                     Common.CurrentLevel.PlayerStartPositions.Add(new Point(0, 9));
@@ -764,7 +763,7 @@ namespace YAUTLFPSG.Misc
                     shapesL14.Add(new YAUTLFPSG.Tetrominoes.TetrominoShape(YAUTLFPSG.Tetrominoes.Tetromino.BasicShapes.Bomb));
                     Common.CurrentLevel.TetrominoGenerator = new YAUTLFPSG.Tetrominoes.Generator.Random(shapesL14, YAUTLFPSG.Misc.Assembly.GetBasicColors());
                     Common.CurrentLevel.AvailableTime = 60000;
-                    Common.CurrentLevel.BackgroundTexture = YAUTLFPSG.Textures.Black;
+                    Common.CurrentLevel.BackgroundTexture = Textures.Black;
                     Common.CurrentLevel.Exits.Add(new RectangleF(7f, 0f, 2f, 2f));
                     Common.CurrentLevel.PlayerStartPositions = new List<Point>();
                     Common.CurrentLevel.PlayerStartPositions.Add(new Point(0, 8));
@@ -807,7 +806,7 @@ namespace YAUTLFPSG.Misc
                     shapesL15.Add(new YAUTLFPSG.Tetrominoes.TetrominoShape(YAUTLFPSG.Tetrominoes.Tetromino.BasicShapes.Bomb));
                     Common.CurrentLevel.TetrominoGenerator = new YAUTLFPSG.Tetrominoes.Generator.Random(shapesL15, YAUTLFPSG.Misc.Assembly.GetBasicColors());
                     Common.CurrentLevel.AvailableTime = 60000;
-                    Common.CurrentLevel.BackgroundTexture = YAUTLFPSG.Textures.Black;
+                    Common.CurrentLevel.BackgroundTexture = Textures.Black;
                     Common.CurrentLevel.Exits.Add(new RectangleF(2f, 4f, 2f, 2f));
                     Common.CurrentLevel.PlayerStartPositions = new List<Point>();
                     // The start spots are spread across the brick structure on the right at rows
@@ -895,7 +894,7 @@ namespace YAUTLFPSG.Misc
                     shapesL16.Add(new YAUTLFPSG.Tetrominoes.TetrominoShape(YAUTLFPSG.Tetrominoes.Tetromino.BasicShapes.I3));
                     Common.CurrentLevel.TetrominoGenerator = new YAUTLFPSG.Tetrominoes.Generator.Random(shapesL16, YAUTLFPSG.Misc.Assembly.GetBasicColors());
                     Common.CurrentLevel.AvailableTime = 60000;
-                    Common.CurrentLevel.BackgroundTexture = YAUTLFPSG.Textures.Black;
+                    Common.CurrentLevel.BackgroundTexture = Textures.Black;
                     Common.CurrentLevel.Exits.Add(new RectangleF(7f, 8f, 2f, 2f));
                     Common.CurrentLevel.PlayerStartPositions = new List<Point>();
                     // Two players start at each side and face inward: indices 0 and 2 are on the
@@ -955,7 +954,7 @@ namespace YAUTLFPSG.Misc
                     shapesL17.Add(new YAUTLFPSG.Tetrominoes.TetrominoShape(YAUTLFPSG.Tetrominoes.Tetromino.BasicShapes.I));
                     Common.CurrentLevel.TetrominoGenerator = new YAUTLFPSG.Tetrominoes.Generator.Random(shapesL17, YAUTLFPSG.Misc.Assembly.GetBasicColors());
                     Common.CurrentLevel.AvailableTime = 60000;
-                    Common.CurrentLevel.BackgroundTexture = YAUTLFPSG.Textures.Black;
+                    Common.CurrentLevel.BackgroundTexture = Textures.Black;
                     Common.CurrentLevel.Exits.Add(new RectangleF(6f, 0f, 2f, 2f));
                     Common.CurrentLevel.PlayerStartPositions = new List<Point>();
                     // The start spots are on the ledges at rows 0 and 2, which stand on the bricks
@@ -994,7 +993,7 @@ namespace YAUTLFPSG.Misc
                     shapesL18.Add(new YAUTLFPSG.Tetrominoes.TetrominoShape(YAUTLFPSG.Tetrominoes.Tetromino.BasicShapes.O));
                     Common.CurrentLevel.TetrominoGenerator = new YAUTLFPSG.Tetrominoes.Generator.Random(shapesL18, YAUTLFPSG.Misc.Assembly.GetBasicColors());
                     Common.CurrentLevel.AvailableTime = 60000;
-                    Common.CurrentLevel.BackgroundTexture = YAUTLFPSG.Textures.Black;
+                    Common.CurrentLevel.BackgroundTexture = Textures.Black;
                     Common.CurrentLevel.Exits.Add(new RectangleF(0f, 6f, 2f, 2f));
                     Common.CurrentLevel.PlayerStartPositions = new List<Point>();
                     Common.CurrentLevel.PlayerStartPositions.Add(new Point(0, 0));
@@ -1054,7 +1053,7 @@ namespace YAUTLFPSG.Misc
                     shapesL19.Add(new YAUTLFPSG.Tetrominoes.TetrominoShape(YAUTLFPSG.Tetrominoes.Tetromino.BasicShapes.O2));
                     Common.CurrentLevel.TetrominoGenerator = new YAUTLFPSG.Tetrominoes.Generator.Ordered(shapesL19, YAUTLFPSG.Misc.Assembly.GetBasicColors());
                     Common.CurrentLevel.AvailableTime = 60000;
-                    Common.CurrentLevel.BackgroundTexture = YAUTLFPSG.Textures.Black;
+                    Common.CurrentLevel.BackgroundTexture = Textures.Black;
                     Common.CurrentLevel.Exits.Add(new RectangleF(15f, 1f, 2f, 2f));
                     Common.CurrentLevel.PlayerStartPositions = new List<Point>();
                     Common.CurrentLevel.PlayerStartPositions.Add(new Point(16, 7));
@@ -1078,7 +1077,7 @@ namespace YAUTLFPSG.Misc
                         // the rest through AddElement. Cell centres follow the same column + 0.5,
                         // row + 0.5 rule.
                         Common.CurrentLevel.LevelElements[i].Data[Common.RelativeHeight - 1] =
-                        LevelElement.CreateBlock(new Vector2((float)i + 0.5f, (float)(Common.RelativeHeight - 1) + 0.5f), BodyType.Static, YAUTLFPSG.LevelElement.ElementType.Brick);
+                        LevelElement.CreateBlock(new Vector2((float)i + 0.5f, (float)(Common.RelativeHeight - 1) + 0.5f), BodyType.Static, LevelElement.ElementType.Brick);
                     }
                     for (int i = 0; i < 17; i++)
                     {
@@ -1087,13 +1086,13 @@ namespace YAUTLFPSG.Misc
                         if (i < 5 || i > 8)
                         {
                             Common.CurrentLevel.LevelElements[i].Data[Common.RelativeHeight - 2] =
-                            LevelElement.CreateBlock(new Vector2((float)i + 0.5f, (float)(Common.RelativeHeight - 2) + 0.5f), BodyType.Static, YAUTLFPSG.LevelElement.ElementType.Brick);
+                            LevelElement.CreateBlock(new Vector2((float)i + 0.5f, (float)(Common.RelativeHeight - 2) + 0.5f), BodyType.Static, LevelElement.ElementType.Brick);
                         }
                     }
                     // The brick is written to Data[8] of column 9 directly, with its centre given
                     // by hand as (9.5, 8.5).
                     Common.CurrentLevel.LevelElements[9].Data[8] =
-                        LevelElement.CreateBlock(new Vector2((float)9 + 0.5f, (float)(8) + 0.5f), BodyType.Static, YAUTLFPSG.LevelElement.ElementType.Brick);
+                        LevelElement.CreateBlock(new Vector2((float)9 + 0.5f, (float)(8) + 0.5f), BodyType.Static, LevelElement.ElementType.Brick);
                     Common.CurrentLevel.AddElement(1, 8, LevelElement.ElementType.SpikeRight);
                     // A spike at (8, 9) sits at the right end of the gap left in the second row
                     // from the bottom.
@@ -1113,7 +1112,7 @@ namespace YAUTLFPSG.Misc
                     shapesL20.Add(new YAUTLFPSG.Tetrominoes.TetrominoShape(YAUTLFPSG.Tetrominoes.Tetromino.BasicShapes.Bomb));
                     Common.CurrentLevel.TetrominoGenerator = new YAUTLFPSG.Tetrominoes.Generator.Random(shapesL20, YAUTLFPSG.Misc.Assembly.GetBasicColors());
                     Common.CurrentLevel.AvailableTime = 60000;
-                    Common.CurrentLevel.BackgroundTexture = YAUTLFPSG.Textures.Black;
+                    Common.CurrentLevel.BackgroundTexture = Textures.Black;
                     Common.CurrentLevel.Exits.Add(new RectangleF(7f, 9f, 2f, 2f));
                     Common.CurrentLevel.PlayerStartPositions = new List<Point>();
                     // The four start spots are the corners of two rows (0 and 2) at the far left
@@ -1153,7 +1152,7 @@ namespace YAUTLFPSG.Misc
                     shapesL21.Add(new YAUTLFPSG.Tetrominoes.TetrominoShape(YAUTLFPSG.Tetrominoes.Tetromino.BasicShapes.Bomb));
                     Common.CurrentLevel.TetrominoGenerator = new YAUTLFPSG.Tetrominoes.Generator.Random(shapesL21, YAUTLFPSG.Misc.Assembly.GetBasicColors());
                     Common.CurrentLevel.AvailableTime = 60000;
-                    Common.CurrentLevel.BackgroundTexture = YAUTLFPSG.Textures.Black;
+                    Common.CurrentLevel.BackgroundTexture = Textures.Black;
                     // The exit at (12, 8) covers columns 12–13, rows 8–9. The rows 7–9 placed
                     // below leave exactly those two columns empty, making a pit for it.
                     Common.CurrentLevel.Exits.Add(new RectangleF(12f, 8f, 2f, 2f));
@@ -1318,7 +1317,7 @@ namespace YAUTLFPSG.Misc
             // 60000 is the time for any stage number the switch below does not list, and it is the
             // same value stage 13 sets.
             Common.CurrentLevel.AvailableTime = 60000;
-            Common.CurrentLevel.BackgroundTexture = YAUTLFPSG.Textures.Black;
+            Common.CurrentLevel.BackgroundTexture = Textures.Black;
             // The exits are 1×1 cells at x −1 and x 10, one step outside the columns 0–9 on either
             // side, on the bottom row 11.
             Common.CurrentLevel.Exits.Add(new RectangleF(-1f, 11f, 1f, 1f));

@@ -31,7 +31,8 @@ namespace YAUTLFPSG.Misc
             Timer,
             Win,
             Ending,
-            GameOver
+            GameOver,
+            Blank
         }
 
         private static FarseerPhysics.Dynamics.World _oPhysicsWorld;
@@ -323,7 +324,7 @@ namespace YAUTLFPSG.Misc
                 // When rotated, cells become offsets from the centre cell (1,1), each in -1..1.
                 // The centre cell therefore lands at X,Y. Unrotated, cell (0,0) lands at X,Y
                 // instead.
-                if (Rotation != Tetrominoes.Tetromino.Rotation.Normal)
+                if (Rotation != Tetrominoes.Tetromino.Rotation.Right)
                 {
                     List<Microsoft.Xna.Framework.Vector2> addedBlocks = new List<Microsoft.Xna.Framework.Vector2>();
 

@@ -7,7 +7,6 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 
 using FarseerPhysics.Dynamics;     // Körper
-using FarseerPhysics.Collision;    // World
 using FarseerPhysics.Common;       // Farbe, Texture
 using FarseerPhysics.Factories; 
 

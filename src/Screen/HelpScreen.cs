@@ -6,7 +6,7 @@ using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Audio;
 using YAUTLFPSG.Misc;
 using YAUTLFPSG.Tetrominoes;
-using YAUTLFPSG.Tetrominoes.Generator;
+using static YAUTLFPSG.Tetrominoes.Generator;
 
 namespace YAUTLFPSG.Screen
 {

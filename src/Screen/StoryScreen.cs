@@ -10,8 +10,6 @@ using Microsoft.Xna.Framework.GamerServices;
 using FarseerPhysics.Factories;
 using FarseerPhysics.Common;
 using FarseerPhysics.Dynamics.Contacts;
-using FarseerPhysics.Common.PolygonManipulation;
-using FarseerPhysics.Common.Decomposition;
 
 namespace YAUTLFPSG.Screen
 {

@@ -12,7 +12,6 @@ using Microsoft.Xna.Framework.Input.Touch;
 using Microsoft.Xna.Framework.Media;
 using System.Xml;
 using System.Xml.Serialization;
-using Settings;
 using YAUTLFPSG.Screen;
 
 #endregion

@@ -8,7 +8,6 @@ using FarseerPhysics.Common;
 using FarseerPhysics.Dynamics;
 using YAUTLFPSG.Misc;
 using YAUTLFPSG.Screen;
-using Settings;
 
 namespace YAUTLFPSG.Tetrominoes
 {
