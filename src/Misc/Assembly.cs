@@ -607,7 +607,7 @@ namespace YAUTLFPSG.Misc
                     }
                     for (int i = 0; i < 17; i++)
                     {
-                        if (i < 3 && i > 13)
+                        if (i < 3 || i > 13)
                         {
                             Common.CurrentLevel.AddElement(i, 4, LevelElement.ElementType.Brick);
                         }

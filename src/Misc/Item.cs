@@ -49,7 +49,7 @@ namespace YAUTLFPSG.Misc
 
             // Converts world units to screen pixels using the cell size and screen offset.
             Vector2 BlockPosition = new Vector2(PhysicsBody.Position.X * Common.CellWidth + Common.OffShiftX, (PhysicsBody.Position.Y) * Common.CellHeight + Common.OffShiftY);
-            Common.SpriteBatch.Draw(Texture, BlockPosition, null, Color.White, PhysicsBody.Rotation, new Vector2(Misc.Textures.Cheese.Width / 2, Misc.Textures.Cheese.Height / 2), Common.Scaling,
+            Common.SpriteBatch.Draw(Texture, BlockPosition, null, Color.White, PhysicsBody.Rotation, new Vector2(Texture.Width / 2, Texture.Height / 2), Common.Scaling,
                 SpriteEffects.None, 1f);
         }
     }

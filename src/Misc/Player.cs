@@ -136,7 +136,7 @@ namespace YAUTLFPSG.Misc
                     if (Common.CurrentLevel.PlayerStartDirections[(int)_oID]) Direction = Character.Character._oRight;
                     else Direction = Character.Character._oLeft;
 
-                    _oPlayerCharacter = new PlayerCharacter(Common.CurrentLevel.PlayerStartPositions[(int)_oID], 0, Textures.PlayerCharacterWalkGreen, Direction);
+                    _oPlayerCharacter = new PlayerCharacter(Common.CurrentLevel.PlayerStartPositions[(int)_oID], 0, _oPlayerCharacter.oTexture, Direction);
                 }
 
                 // If the character was just replaced, this tests the new character. Reaching the

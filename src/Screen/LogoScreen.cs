@@ -60,7 +60,7 @@ namespace YAUTLFPSG.Screen
         {
             // Setting the duration to zero makes the next Update call exit the screen, so the logo
             // can be skipped.
-            if (input.GamePadState.IsButtonDown(Buttons.A | Buttons.Start | Buttons.Back) || input.MouseState.LeftButton == ButtonState.Pressed)
+            if (input.GamePadState.IsButtonDown(Buttons.A) || input.GamePadState.IsButtonDown(Buttons.Start) || input.GamePadState.IsButtonDown(Buttons.Back) || input.MouseState.LeftButton == ButtonState.Pressed)
                 _duration = TimeSpan.Zero;
 
         }

@@ -77,7 +77,7 @@ namespace YAUTLFPSG.Screen
             if (IgnoreMouse == false)
             {
                 // The pad buttons are OR-ed into one flag mask and passed as a single query.
-                if (input.GamePadState.IsButtonDown(Buttons.A | Buttons.Start | Buttons.Back) || input.IsNewMouseButtonPress(MouseButtons.LeftButton))
+                if (input.GamePadState.IsButtonDown(Buttons.A) || input.GamePadState.IsButtonDown(Buttons.Start) || input.GamePadState.IsButtonDown(Buttons.Back) || input.IsNewMouseButtonPress(MouseButtons.LeftButton))
                 {
                     IgnoreMouse = true;
                     // A skip zeroes the timer, so Update moves on to the next picture in the same

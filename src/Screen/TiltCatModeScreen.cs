@@ -255,7 +255,7 @@ namespace YAUTLFPSG.Screen
             {
                 // The flag lets a held button or click skip only one picture. The next frame sets
                 // the flag back to true, and the one after that can skip again.
-                if (bEnableImageSkip && (input.GamePadState.IsButtonDown(Buttons.A | Buttons.Back | Buttons.Start) || input.IsNewMouseButtonPress(MouseButtons.LeftButton)))
+                if (bEnableImageSkip && (input.GamePadState.IsButtonDown(Buttons.A) || input.GamePadState.IsButtonDown(Buttons.Back) || input.GamePadState.IsButtonDown(Buttons.Start) || input.IsNewMouseButtonPress(MouseButtons.LeftButton)))
                 {
                     bEnableImageSkip = false;
                     // Setting the time left to zero moves to the next picture on the next update.
@@ -293,7 +293,7 @@ namespace YAUTLFPSG.Screen
                     // Both flags are cleared every frame, so a rotation request lasts only for the
                     // frame in which the tilt differs.
                     currentTetro.RotateRight = false;
-                    currentTetro.RotatedLeft = false;
+                    currentTetro.RotateLeft = false;
                     switch (currentTetro.CurrentRotation)
                     {
                         case Tetromino.Rotation.Right:
@@ -473,11 +473,12 @@ namespace YAUTLFPSG.Screen
                         oItems.Add(new Item(new Point(oRandom.Next(0, YAUTLFPSG.Misc.Common.RelativeWidth), 0), Item.ItemType.Clock));
                     }
                     // Finds the first pending row with no mouse inside the band between iFRow and
-                    // iFRow + 1. The flag is never reset inside the loop, so once one row is
-                    // blocked, no later row can pass either.
+                    // iFRow + 1. The flag is reset for each row, so a blocked row does not block
+                    // the later ones.
                     for (int j = 0; j < lRowsToRemove.Count; j++)
                     {
                         iFRow = lRowsToRemove[j];
+                        bAllowRemove = true;
                         foreach (PlayerCharacter oMouse in Mice)
                         {
                             if (oMouse.PhysicsBody.Position.Y > iFRow && oMouse.PhysicsBody.Position.Y < iFRow + 1)
@@ -996,7 +997,7 @@ namespace YAUTLFPSG.Screen
 
 
 
-            switch (iLeftBorderFrame)
+            switch (iRightBorderFrame)
             {
                 case 0:
                     YAUTLFPSG.Misc.Common.SpriteBatch.Draw(YAUTLFPSG.Misc.Textures.RightBorder1, oBorder, Color.White);

@@ -216,10 +216,8 @@ namespace YAUTLFPSG.Tetrominoes
                             {
                                 for (int y = j * Textures.PlayerBlock.Height; y < (j + 1) * Textures.PlayerBlock.Height; ++y)
                                 {
-                                    // The modulo keeps the index inside the block texture, but
-                                    // because x and y run over the whole 3x3 image the sampled
-                                    // pixel is not the block's own local pixel.
-                                    oMainTexture[x + y * this._oTexture.Width] = oSubBlockTexture[(x + y * Textures.PlayerBlock.Width) % oSubBlockTexture.Length];
+                                    // Each cell samples the block texture at its own local pixel.
+                                    oMainTexture[x + y * this._oTexture.Width] = oSubBlockTexture[x % Textures.PlayerBlock.Width + (y % Textures.PlayerBlock.Height) * Textures.PlayerBlock.Width];
                                 }
                             }
                         }
