@@ -34,6 +34,7 @@ namespace YAUTLFPSG.Misc
                 Cats_Play         = content.Load<Song>("Sounds\\Musics\\Cats_Play");
                 Cat_Toy_Mouse     = content.Load<Song>("Sounds\\Musics\\Cat_Toy_Mouse");
                 Cats_In_Space     = content.Load<Song>("Sounds\\Musics\\Cats_in_Space");
+                GameOver          = content.Load<Song>("Sounds\\Musics\\GameOver");
                 Funkalicious_Puzzle = content.Load<Song>("Sounds\\Musics\\Funkalicious_Puzzle");
                 Doomsday          = content.Load<Song>("Sounds\\Musics\\doomsday");
                 Story             = content.Load<Song>("Sounds\\Musics\\Story");
