@@ -62,6 +62,8 @@ namespace YAUTLFPSG
         private static Timer HighScoreTimer;
 
         public static string _postString = "";
+        // Server base address; the environment variable YAUTLFPSG_HIGHSCORE_URL points it elsewhere (e.g. http://127.0.0.1:8080/tiltcat/)
+        private static string BaseUri => Environment.GetEnvironmentVariable("YAUTLFPSG_HIGHSCORE_URL") ?? "http://www.syvorio.com/tiltcat/";
         private static void SyncHighscore()
         {
             ConnectionInProgress = true;
@@ -208,7 +210,7 @@ namespace YAUTLFPSG
             string POST = "ModeID=" + Uri.EscapeDataString(modeid)
                     + "&Format=" + Uri.EscapeDataString(format);
 
-            return parseToHighscoreTable(webPost("http://www.syvorio.com/tiltcat/requestscores.php", POST));
+            return parseToHighscoreTable(webPost(BaseUri + "requestscores.php", POST));
 
         }
         private static highscoreTable parseToHighscoreTable(string tableString)
@@ -273,7 +275,7 @@ namespace YAUTLFPSG
                     + "&Hash=" + hashString(xx);
 
             string returnStr = null;
-            returnStr = webPost("http://www.syvorio.com/tiltcat/newscore.php", POST);
+            returnStr = webPost(BaseUri + "newscore.php", POST);
 
             return returnStr.Trim();
         }
