@@ -67,7 +67,7 @@ namespace YAUTLFPSG
         private static void SyncHighscore()
         {
             ConnectionInProgress = true;
-            Fail = true;
+            Fail = false; // set to true by webPost and its callbacks when a request fails
             TiltCat = null;
             Adventure = null;
 
@@ -80,7 +80,6 @@ namespace YAUTLFPSG
             Adventure = getScores("ra_pc_v1", "TOP10");
 
             ConnectionInProgress = false;
-            Fail = false;
         }
         public static void KillHighscoreThread(Object stateInfo)
         {
