@@ -35,15 +35,15 @@ namespace YAUTLFPSG
 
         public GameForm()
         {
-            // The settings dialog runs before the graphics device manager is created. Exit only
-            // requests shutdown, so the rest of the constructor still runs after an abort.
+            // The settings dialog runs before the graphics device manager is created.
             // The dialog is its own Windows Forms program beside the game; its exit code is its
-            // DialogResult, and 3 is Abort.
+            // DialogResult, and 3 is Abort. Game.Exit would still run Initialize and show the
+            // window for a moment, so Abort ends the process here.
             string settings = System.IO.Path.Combine(AppContext.BaseDirectory, "YAUTLFPSG_Settings.exe");
             System.Diagnostics.Process ois = OperatingSystem.IsWindows() ? System.Diagnostics.Process.Start(settings) : System.Diagnostics.Process.Start("mono", "\"" + settings + "\"");
             ois.WaitForExit();
             if (ois.ExitCode == 3)
-                this.Exit();
+                Environment.Exit(0);
 
             // Verschiedene Einstellungen
             Window.Title = "TILTCAT";
