@@ -56,6 +56,9 @@ namespace YAUTLFPSG
             Common.GraphicsDeviceManager = new GraphicsDeviceManager(this);
             Content.RootDirectory = "Content";
             Common.GraphicsDeviceManager.PreferMultiSampling = true;
+            // MonoGame then asks for 32 samples, more than software GL under Xvfb can give, and
+            // creating the device fails instead of falling back; 4 samples work everywhere.
+            Common.GraphicsDeviceManager.PreparingDeviceSettings += (sender, e) => e.GraphicsDeviceInformation.PresentationParameters.MultiSampleCount = Math.Min(e.GraphicsDeviceInformation.PresentationParameters.MultiSampleCount, 4);
 
             Common.ActiveGameForm = this;
             
