@@ -80,33 +80,41 @@ namespace YAUTLFPSG.Tests
         {
             using var game = new ScreenTestGame();
             game.RunOneFrame();
+            (SpriteFont font, Texture2D backdrop) = (Textures.MenuFont, Textures.MenuBG);
             Textures.MenuFont = BlockFont(game.GraphicsDevice);
             Textures.MenuBG = new Texture2D(game.GraphicsDevice, 1, 1);
+            try
+            {
+                var target = new ProbeScreen(TimeSpan.Zero);
+                var menu = new MenuScreen("MENU");
+                menu.AddMenuItem("Go", EntryType.Screen, target);
+                game.Manager.AddScreen(menu);
+                while (menu.ScreenState != ScreenState.Active)
+                    game.RunOneFrame();
 
-            var target = new ProbeScreen(TimeSpan.Zero);
-            var menu = new MenuScreen("MENU");
-            menu.AddMenuItem("Go", EntryType.Screen, target);
-            game.Manager.AddScreen(menu);
-            while (menu.ScreenState != ScreenState.Active)
-                game.RunOneFrame();
+                // A one-entry menu stands at the middle of the 640 x 480 viewport: click it.
+                var input = new InputHelper();
+                var centre = new Vector2(320, 240);
+                input.Update(default, Mouse(centre, ButtonState.Released), default);
+                input.Update(default, Mouse(centre, ButtonState.Pressed), default);
+                menu.HandleInput(input, new GameTime());
+                game.RunFrames(60);
 
-            // A one-entry menu stands at the middle of the 640 x 480 viewport: click it.
-            var input = new InputHelper();
-            var centre = new Vector2(320, 240);
-            input.Update(default, Mouse(centre, ButtonState.Released), default);
-            input.Update(default, Mouse(centre, ButtonState.Pressed), default);
-            menu.HandleInput(input, new GameTime());
-            game.RunFrames(60);
+                Assert.Equal((1, 0), (target.Loads, target.Unloads));
+                Assert.Equal(ScreenState.Active, target.ScreenState);
+                // Still on the stack under the target: covered, so it has transitioned off.
+                Assert.Equal(ScreenState.Hidden, menu.ScreenState);
 
-            Assert.Equal((1, 0), (target.Loads, target.Unloads));
-            Assert.Equal(ScreenState.Active, target.ScreenState);
-            // Still on the stack under the target: covered, so it has transitioned off.
-            Assert.Equal(ScreenState.Hidden, menu.ScreenState);
-
-            target.ExitScreen();
-            Assert.Equal(1, target.Unloads);
-            game.RunFrames(60);
-            Assert.Equal(ScreenState.Active, menu.ScreenState);
+                target.ExitScreen();
+                Assert.Equal(1, target.Unloads);
+                game.RunFrames(60);
+                Assert.Equal(ScreenState.Active, menu.ScreenState);
+            }
+            finally
+            {
+                // The statics are shared with other tests; these textures die with this game.
+                (Textures.MenuFont, Textures.MenuBG) = (font, backdrop);
+            }
         }
 
         [Fact]
