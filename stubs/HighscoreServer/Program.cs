@@ -1,4 +1,4 @@
-// HighscoreServer: a plain local stand-in for the game's highscore web server (www.syvorio.com/tiltcat/),
+// HighscoreServer: a plain local stand-in for the game's own highscore web server (the address fixed in Highscore.cs),
 // for running and testing the game without calling the real server (game-data.md §3.7).
 // Usage: dotnet HighscoreServer.dll [port]   (no port or 0: a free one). Listens on 127.0.0.1 only and
 // prints its base URL (http://127.0.0.1:PORT/tiltcat/) as the first line on stdout, the value for the
