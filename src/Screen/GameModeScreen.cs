@@ -128,6 +128,11 @@ namespace YAUTLFPSG.Screen
 				Textures.CurrentLevelBackground = oThisLevel.BackgroundTexture;
 				Common.ResetSizeCalibration();
 			}
+			else
+			{
+				// A first entry builds its own level, not the one another mode left behind.
+				Common.CurrentLevel = null;
+			}
 
 			ScreenManager.Game.ResetElapsedTime();
 		}
