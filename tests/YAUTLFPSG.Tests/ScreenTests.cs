@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
@@ -114,6 +115,33 @@ namespace YAUTLFPSG.Tests
             {
                 // The statics are shared with other tests; these textures die with this game.
                 (Textures.MenuFont, Textures.MenuBG) = (font, backdrop);
+            }
+        }
+
+        [Fact]
+        public void TypedLettersDigitsAndSpacesMakeTheNickAndBackspaceDeletes()
+        {
+            using var game = new ScreenTestGame();
+            game.RunOneFrame();
+            SpriteFont font = Textures.MenuFont;
+            Textures.MenuFont = BlockFont(game.GraphicsDevice);
+            try
+            {
+                KeybReader.Initialize(game.Window);
+                var screen = new HighScoreQueryScreen("Submit highscore");
+                game.Manager.AddScreen(screen);
+                game.RunOneFrame();
+
+                // What SDL hands the window as the player types "ab-1 cd", backspace, "e".
+                MethodInfo textInput = typeof(GameWindow).GetMethod("OnTextInput", BindingFlags.Instance | BindingFlags.NonPublic);
+                foreach (char typed in "ab-1 cd\be")
+                    textInput.Invoke(game.Window, new object[] { new TextInputEventArgs(typed) });
+
+                Assert.Equal("ab1 ce", typeof(HighScoreQueryScreen).GetField("sNick", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(screen));
+            }
+            finally
+            {
+                Textures.MenuFont = font;
             }
         }
 

@@ -1,0 +1,92 @@
+using System;
+using System.Collections.Generic;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input;
+using Xunit;
+using YAUTLFPSG.Misc;
+using YAUTLFPSG.Screen;
+using static YAUTLFPSG.Tests.Stage;
+
+namespace YAUTLFPSG.Tests
+{
+    /// <summary>
+    /// Rules of the tilt mode on its own level: cage rows and the turn requests the tilt makes.
+    /// Run under Xvfb with ALSOFT_DRIVERS=null.
+    /// </summary>
+    public class TiltCatRulesTests
+    {
+        [Fact]
+        public void AFreeCageRowGoesWhileAMouseStillHoldsTheRowAboveIt()
+        {
+            TiltTestScreen screen = StartTiltCatStage();
+            AddPlayerWithPieces();
+            for (int column = 0; column < Common.RelativeWidth; column++)
+            {
+                Common.CurrentLevel.AddElement(column, 10, LevelElement.ElementType.Brick);
+                Common.CurrentLevel.AddElement(column, 11, LevelElement.ElementType.Brick);
+            }
+            // Both full rows become cages, each with a mouse in every cell; the mice of the lower
+            // row get away.
+            screen.BlockIntegrated();
+            screen.RemoveMiceBelow(11);
+
+            screen.Frame();
+
+            // Row 11 is gone, and the cage row with the mice has moved down into its place.
+            Assert.Equal(LevelElement.ElementType.Prison, Common.CurrentLevel.GetElement(0, 11).Type);
+            Assert.Equal(LevelElement.ElementType.NULL, Common.CurrentLevel.GetElement(0, 10).Type);
+        }
+
+        [Fact]
+        public void TiltClearsAStaleLeftTurnRequest()
+        {
+            TiltTestScreen screen = StartTiltCatStage();
+            Player player = AddPlayerWithPieces();
+            screen.Frame();
+            player.CurrentTetromino.RotateLeft = true;
+
+            // The cursor in the middle of the screen holds the world level, as the piece is.
+            var input = new InputHelper();
+            input.Update(default, new MouseState(Common.resWidth / 2, 0, 0, ButtonState.Released, ButtonState.Released, ButtonState.Released, ButtonState.Released, ButtonState.Released), default);
+            screen.HandleInput(input, new GameTime());
+
+            Assert.False(player.CurrentTetromino.RotateLeft);
+        }
+
+        /// <summary>
+        /// What TiltCatModeScreen's LoadContent and RestartLevel do for the level, the physics and
+        /// the camera, in normal play.
+        /// </summary>
+        private static TiltTestScreen StartTiltCatStage()
+        {
+            var screen = new TiltTestScreen();
+            GameModeScreen.CurrentlyActiveScreen = screen;
+            screen.Camera = new Camera2D(Graphics.Value.GraphicsDevice);
+            Common.resWidth = 1280;
+            Common.CreatePhysics(screen.PhysicsWorld);
+            Common.Players = new List<Player>();
+            typeof(Level).Assembly.GetType("YAUTLFPSG.Misc.Assembly").GetMethod("LoadTiltcatDemoLevel").Invoke(null, new object[] { 1 });
+            screen.TimeLeft = TimeSpan.FromMilliseconds(Common.CurrentLevel.AvailableTime);
+            screen.CurrentLevelState = Common.LevelState.Normal;
+            return screen;
+        }
+
+        private class TiltTestScreen : TiltCatModeScreen
+        {
+            public FarseerPhysics.Dynamics.World PhysicsWorld => World;
+
+            public void RemoveMiceBelow(float y)
+            {
+                Mice.RemoveAll(mouse => mouse.PhysicsBody.Position.Y > y);
+            }
+
+            /// <summary>
+            /// One frame of normal play, as Update runs it.
+            /// </summary>
+            public void Frame()
+            {
+                AdventureUpdate(new GameTime(TimeSpan.Zero, TimeSpan.FromSeconds(FrameTime)));
+            }
+        }
+    }
+}
