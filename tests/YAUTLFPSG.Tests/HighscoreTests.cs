@@ -48,6 +48,9 @@ namespace YAUTLFPSG.Tests
                     Highscore.allDone.Set();
                 Thread.Sleep(releaseWaits ? 100 : 10);
             }
+            // The sync is over: stop its watchdog, which would otherwise fire 10 s later into
+            // whatever runs then.
+            ((Timer)typeof(Highscore).GetField("HighScoreTimer", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Dispose();
         }
 
         static int FreePort()

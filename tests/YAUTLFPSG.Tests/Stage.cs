@@ -9,9 +9,6 @@ using YAUTLFPSG.Misc;
 using YAUTLFPSG.Screen;
 using YAUTLFPSG.Tetrominoes;
 
-// The tests share the game's statics (Common, Textures, Sounds), so they run one at a time.
-[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
-
 namespace YAUTLFPSG.Tests
 {
     /// <summary>
