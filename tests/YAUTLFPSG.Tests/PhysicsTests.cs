@@ -1,13 +1,8 @@
 using System;
-using System.Collections.Generic;
-using FarseerPhysics.Dynamics;
 using Microsoft.Xna.Framework;
-using Microsoft.Xna.Framework.Audio;
-using Microsoft.Xna.Framework.Graphics;
 using Xunit;
 using YAUTLFPSG.Character;
 using YAUTLFPSG.Misc;
-using YAUTLFPSG.Screen;
 using YAUTLFPSG.Tetrominoes;
 using static YAUTLFPSG.Tests.Stage;
 
