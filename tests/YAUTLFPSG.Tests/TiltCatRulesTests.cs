@@ -5,6 +5,7 @@ using Microsoft.Xna.Framework.Input;
 using Xunit;
 using YAUTLFPSG.Misc;
 using YAUTLFPSG.Screen;
+using YAUTLFPSG.Tetrominoes;
 using static YAUTLFPSG.Tests.Stage;
 
 namespace YAUTLFPSG.Tests
@@ -51,6 +52,35 @@ namespace YAUTLFPSG.Tests
             screen.HandleInput(input, new GameTime());
 
             Assert.False(player.CurrentTetromino.RotateLeft);
+        }
+
+        [Fact]
+        public void EveryPieceThatTopsOutTheSpawnColumnCostsALife()
+        {
+            // The level's shapes but the last, the bomb, which clears blocks instead of stacking.
+            for (int shape = 0; shape < 7; shape++)
+            {
+                TiltTestScreen screen = StartTiltCatStage();
+                Player player = AddPlayerWithPieces();
+                Generator level = Common.CurrentLevel.TetrominoGenerator;
+                Common.CurrentLevel.TetrominoGenerator = new Generator.Ordered(new List<TetrominoShape> { level.List[shape] }, level.ListColors);
+                // Pieces spawn centred on column 4, whose stack reaches row 0.
+                for (int row = 0; row < Common.RelativeHeight; row++)
+                {
+                    Common.CurrentLevel.AddElement(4, row, LevelElement.ElementType.Brick);
+                }
+                // The cursor in the middle of the screen: gravity straight down.
+                var input = new InputHelper();
+                input.Update(default, new MouseState(Common.resWidth / 2, 0, 0, ButtonState.Released, ButtonState.Released, ButtonState.Released, ButtonState.Released, ButtonState.Released), default);
+
+                for (int frame = 1; frame <= 120 && player.Lives == 3; frame++)
+                {
+                    screen.HandleInput(input, new GameTime());
+                    screen.Update(new GameTime(TimeSpan.FromSeconds(frame * FrameTime), TimeSpan.FromSeconds(FrameTime)), false, false);
+                }
+
+                Assert.True(player.Lives == 2, $"shape {shape}");
+            }
         }
 
         /// <summary>

@@ -158,9 +158,11 @@ namespace FarseerPhysics.Dynamics
         /// <summary>
         /// Each pass solves the pairs with a static body, then the pairs between dynamic bodies;
         /// a last pass over the static pairs lets static geometry win. A body held by static
-        /// geometry (or by a body so held) against a push does not give way to it: a heavy piece
-        /// stops on a light character standing on the floor instead of pressing it into the
-        /// floor.
+        /// geometry (or by a body so held) against the push of another dynamic body does not give
+        /// way to it: a heavy piece stops on a light character standing on the floor instead of
+        /// pressing it into the floor. Static geometry pushing from opposite sides (a piece
+        /// pinned between the stack below and blocks or the ceiling above) holds the body where
+        /// the pushes cancel, so it comes to rest.
         /// </summary>
         private void SolveContacts()
         {
@@ -198,8 +200,8 @@ namespace FarseerPhysics.Dynamics
 
             Body a = fixtureA.Body;
             Body b = fixtureB.Body;
-            float weightA = a.IsHeldAgainst(-normal) ? 0 : a.InverseMass;
-            float weightB = b.IsHeldAgainst(normal) ? 0 : b.InverseMass;
+            float weightA = b.IsDynamic && a.IsHeldAgainst(-normal) ? 0 : a.InverseMass;
+            float weightB = a.IsDynamic && b.IsHeldAgainst(normal) ? 0 : b.InverseMass;
             float totalWeight = weightA + weightB;
             if (totalWeight == 0)
                 return;
