@@ -32,7 +32,7 @@ namespace YAUTLFPSG
 
         public static void Initialize()
         {
-            if (!isInitialized && Microsoft.Devices.Environment.DeviceType == Microsoft.Devices.DeviceType.Emulator)
+            if (!isInitialized && Microsoft.Devices.Environment.DeviceType != Microsoft.Devices.DeviceType.Emulator)
             {
                 try
                 {
@@ -64,11 +64,14 @@ namespace YAUTLFPSG
         {
             #region RAW STUFF
             // Device X and Y are swapped and negated to match screen axes. Gravity is scaled by
-            // 100, so a 1 g reading gives 100.
-            Gravity.Y = -PureReadout.X * 100;
-            Gravity.X = -PureReadout.Y * 100;
-            NormalizedGravity.Y = -PureReadout.X;
-            NormalizedGravity.X = -PureReadout.Y;
+            // 100, so a 1 g reading gives 100. The lock keeps a reading from the sensor's thread whole.
+            lock (threadLock)
+            {
+                Gravity.Y = -PureReadout.X * 100;
+                Gravity.X = -PureReadout.Y * 100;
+                NormalizedGravity.Y = -PureReadout.X;
+                NormalizedGravity.X = -PureReadout.Y;
+            }
             // If the tilt makes X and Y both zero, this normalizes a zero vector.
             NormalizedGravity.Normalize();
             #endregion

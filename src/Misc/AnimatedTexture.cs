@@ -91,9 +91,8 @@ namespace YAUTLFPSG.Misc
         
         public void DrawFrame(SpriteBatch batch, Vector2 screenPos, SpriteEffects fx, float scale, Color Color)
         {
-            // The per-call scale is multiplied by Scale here, and the overload multiplies by Scale
-            // again.
-            DrawFrame(batch, Frame, screenPos, fx, Scale * scale, Color);
+            // The overload multiplies the per-call scale by Scale.
+            DrawFrame(batch, Frame, screenPos, fx, scale, Color);
         }
 
         public void DrawFrame(SpriteBatch batch, int frame, Vector2 screenPos, SpriteEffects fx, float fScale, Color Color)
@@ -165,9 +164,8 @@ namespace YAUTLFPSG.Misc
 
         public void DrawFrame(SpriteBatch spriteBatch, Vector2 oTransformedPosition, SpriteEffects spriteEffects, Vector2 vector2, Color Color)
         {
-            // Vector scale form: the x and y scale factors are multiplied by Scale here and again
-            // in the overload.
-            DrawFrame(spriteBatch, Frame, oTransformedPosition, spriteEffects, vector2 * Scale, Color);
+            // Vector scale form: the overload multiplies the x and y scale factors by Scale.
+            DrawFrame(spriteBatch, Frame, oTransformedPosition, spriteEffects, vector2, Color);
         }
     }
 }

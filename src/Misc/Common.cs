@@ -610,6 +610,8 @@ namespace YAUTLFPSG.Misc
                 // Any parse or read failure is only logged. Values already read stay applied, and
                 // players already added remain in the lists.
                 Logger.Log("error.log", ex.ToString());
+                if (oReader != null)
+                    oReader.Close();
             }
             // Runs even after a failed read, so calibration and ApplyChanges always happen using
             // whatever preferred size is set. ResetSizeCalibration must come before ApplyChanges,

@@ -468,12 +468,13 @@ namespace YAUTLFPSG.Screen
 		{
 			if (CurrentLevelState == Common.LevelState.GameOver)
 			{
+				// A click counts for the one update that follows it, like a key that is let go.
+				MouseLeft = false;
+				MouseRight = false;
+
 				if (input.IsNewMouseButtonPress(MouseButtons.LeftButton))
 				{
 				    bNoKeyDownOnGameover = true;
-
-				    MouseLeft = false;
-				    MouseRight = false;
 
 					// Clicks on the left half of the screen pick Yes and clicks on the right half
 					// pick No; the click also re-arms prompt input.

@@ -280,9 +280,8 @@ namespace YAUTLFPSG.Screen
 
                 Vector2 vGravity = new Vector2(Convert.ToSingle(Math.Sin(fAngle)), Convert.ToSingle(Math.Cos(fAngle)));
                 vGravity.Normalize();
-                // With mouse control, gravity here has unit length. The keyboard path in Update
-                // scales it by 100.
-                World.Gravity = vGravity;
+                // Scaled by 100, the same strength as the keyboard path in Update.
+                World.Gravity = vGravity*100;
                 if (YAUTLFPSG.Misc.Common.Players[0] != null && YAUTLFPSG.Misc.Common.Players[0].CurrentTetromino != null)
                 {
                     Tetromino currentTetro = YAUTLFPSG.Misc.Common.Players[0].CurrentTetromino;

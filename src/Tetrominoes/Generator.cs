@@ -514,12 +514,16 @@ namespace YAUTLFPSG.Tetrominoes
 
             /// <summary>
             /// Takes twice so that current and next both hold random draws instead of the J/white
-            /// defaults.
+            /// defaults. A list setter may run before the other list is filled, as in
+            /// deserialization; the draws then wait for the setter that completes the pair.
             /// </summary>
             private void Initialize()
             {
-                TakeNextTetromino();
-                TakeNextTetromino();
+                if (_oList.Count > 0 && _oListColors.Count > 0)
+                {
+                    TakeNextTetromino();
+                    TakeNextTetromino();
+                }
             }
 
             [XmlElement("List")]

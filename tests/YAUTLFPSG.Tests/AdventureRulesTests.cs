@@ -1,7 +1,10 @@
+using System.Collections.Generic;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
 using Xunit;
 using YAUTLFPSG.Character;
 using YAUTLFPSG.Misc;
+using YAUTLFPSG.Tetrominoes;
 using static YAUTLFPSG.Tests.Stage;
 
 namespace YAUTLFPSG.Tests
@@ -56,6 +59,38 @@ namespace YAUTLFPSG.Tests
 
             foreach (int column in new[] { 0, 1, 2, 14, 15, 16 })
                 Assert.Equal(LevelElement.ElementType.Brick, Common.CurrentLevel.GetElement(column, 4).Type);
+        }
+
+        [Fact]
+        public void EachCellOfAPieceShowsTheWholeBlockPicture()
+        {
+            StartAdventureStage(1);
+            AddPlayerWithPieces();
+            Color[] block = { Color.Red, Color.Lime, Color.Blue, Color.Yellow };
+            Textures.PlayerBlock.SetData(block);
+
+            // The T fills cells (1, 0), (1, 1), (1, 2) and (2, 1) of its 3x3 pattern, each 2x2
+            // pixels of the piece's picture.
+            var piece = new Tetromino(Tetromino.BasicShapes.T, new Vector2(5, 0));
+            var texture = (Texture2D)typeof(Tetromino).GetField("_oTexture", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(piece);
+            var pixels = new Color[texture.Width * texture.Height];
+            texture.GetData(pixels);
+
+            foreach (Point cell in new[] { new Point(1, 0), new Point(1, 1), new Point(1, 2), new Point(2, 1) })
+                for (int y = 0; y < 2; y++)
+                    for (int x = 0; x < 2; x++)
+                        Assert.Equal(block[x + y * 2], pixels[cell.X * 2 + x + (cell.Y * 2 + y) * texture.Width]);
+        }
+
+        [Fact]
+        public void ARandomGeneratorGivenItsShapesBeforeItsColoursDrawsFromBoth()
+        {
+            var generator = new Generator.Random();
+            generator.List = new List<TetrominoShape> { new TetrominoShape(Tetromino.BasicShapes.T) };
+            generator.ListColors = new List<Color> { Color.Red };
+
+            Assert.Equal(Tetromino.BasicShapes.T, generator.CurrentTetromino);
+            Assert.Equal(Color.Red, generator.CurrentColor);
         }
 
         private static void Press(TestScreen screen, Player player, Controller.GameController.KeyAction key)

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
+using YAUTLFPSG.Character;
 using YAUTLFPSG.Misc;
 using YAUTLFPSG.Screen;
 using YAUTLFPSG.Tetrominoes;
@@ -83,6 +84,50 @@ namespace YAUTLFPSG.Tests
             }
         }
 
+        [Fact]
+        public void WithTheMouseTiltAMouseInTheAirFallsAsWithTheKeys()
+        {
+            TiltTestScreen screen = StartTiltCatStage();
+            AddPlayerWithPieces();
+            screen.AddNewMouse(new Point(1, 0));
+            var input = new InputHelper();
+            input.Update(default, new MouseState(Common.resWidth / 2, 0, 0, ButtonState.Released, ButtonState.Released, ButtonState.Released, ButtonState.Released, ButtonState.Released), default);
+
+            // Half a second under the keyboard path's gravity of 100 is well over three cells.
+            for (int frame = 1; frame <= 30; frame++)
+            {
+                screen.HandleInput(input, new GameTime());
+                screen.Update(new GameTime(TimeSpan.FromSeconds(frame * FrameTime), TimeSpan.FromSeconds(FrameTime)), false, false);
+            }
+
+            Assert.True(screen.Mouse.PhysicsBody.Position.Y > 3.5f, $"the mouse is at {screen.Mouse.PhysicsBody.Position.Y}");
+        }
+
+        [Fact]
+        public void AfterAClickOnTheGameOverPromptTheKeysChooseAgain()
+        {
+            TiltTestScreen screen = StartTiltCatStage();
+            Player player = AddPlayerWithPieces();
+            screen.GameOver();
+            var input = new InputHelper();
+
+            // A click on the right half answers No to the highscore question.
+            foreach (ButtonState button in new[] { ButtonState.Pressed, ButtonState.Released })
+            {
+                input.Update(default, new MouseState(Common.resWidth - 10, 10, 0, button, ButtonState.Released, ButtonState.Released, ButtonState.Released, ButtonState.Released), default);
+                screen.HandleInput(input, new GameTime());
+                screen.Frame();
+            }
+            Assert.False(screen.YesChosen);
+
+            // Then the player's Left key moves the choice back to Yes.
+            ((TestController)player.Controller).Pressed.Add(Controller.GameController.KeyAction.Left);
+            screen.HandleInput(input, new GameTime());
+            screen.Frame();
+
+            Assert.True(screen.YesChosen);
+        }
+
         /// <summary>
         /// What TiltCatModeScreen's LoadContent and RestartLevel do for the level, the physics and
         /// the camera, in normal play.
@@ -104,6 +149,19 @@ namespace YAUTLFPSG.Tests
         private class TiltTestScreen : TiltCatModeScreen
         {
             public FarseerPhysics.Dynamics.World PhysicsWorld => World;
+
+            public PlayerCharacter Mouse => Mice[0];
+
+            public bool YesChosen => oYesColor == oSelected;
+
+            /// <summary>
+            /// The game-over prompt, without its tune.
+            /// </summary>
+            public void GameOver()
+            {
+                CurrentLevelState = Common.LevelState.GameOver;
+                StartPlayGameOver = false;
+            }
 
             public void RemoveMiceBelow(float y)
             {
