@@ -59,7 +59,7 @@ namespace YAUTLFPSG
                 {
                     Common.SpriteBatch.Draw(oTexture, oVec,  null, oColor,
                                      oBody.Rotation, new Vector2(
-                                     oTexture.Width / 2, oTexture.Width / 2 + 7),
+                                     oTexture.Width / 2, oTexture.Height / 2 + 7),
                                      Common.Scaling, SpriteEffects.None, 0f);
                 }
                 else
