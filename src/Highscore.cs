@@ -83,7 +83,8 @@ namespace YAUTLFPSG
         }
         public static void KillHighscoreThread(Object stateInfo)
         {
-            if (ConnectionInProgress)
+            // A sync whose requests failed before this fired shows the message too.
+            if (ConnectionInProgress || Fail)
             {
                 allDone.Set();
                 Thread.Sleep(100);
@@ -136,18 +137,27 @@ namespace YAUTLFPSG
 
         private static void ReadCallback(IAsyncResult asynchronousResult)
         {
-            RequestState rs = (RequestState)asynchronousResult.AsyncState;
-            WebRequest req = rs.request;
+            try
+            {
+                RequestState rs = (RequestState)asynchronousResult.AsyncState;
+                WebRequest req = rs.request;
 
-            Stream postStream = req.EndGetRequestStream(asynchronousResult);
+                Stream postStream = req.EndGetRequestStream(asynchronousResult);
 
-            byte[] byteArray = Encoding.UTF8.GetBytes(_postString);
+                byte[] byteArray = Encoding.UTF8.GetBytes(_postString);
 
-            //Write the post data to the request stream
-            postStream.Write(byteArray, 0, byteArray.Length);
-            postStream.Close();
+                //Write the post data to the request stream
+                postStream.Write(byteArray, 0, byteArray.Length);
+                postStream.Close();
 
-            allDone.Set();
+                allDone.Set();
+            }
+            catch (Exception e)
+            {
+                Fail = true;
+                Logger.Log("error.log", e.ToString());
+                allDone.Set();
+            }
         }
 
         private static void RespCallback(IAsyncResult asynchronousResult)
@@ -171,6 +181,7 @@ namespace YAUTLFPSG
             {
                 Fail = true;
                 Logger.Log("error.log", e.ToString());
+                allDone.Set();
             }
         }
 
@@ -201,6 +212,7 @@ namespace YAUTLFPSG
             {
                 Fail = true;
                 Logger.Log("error.log", e.ToString());
+                allDone.Set();
             }
         }
 

@@ -8,7 +8,7 @@
 //   as Highscore.cs computes it; anything else is ignored. The answer is "OK".
 // - POST .../requestscores.php (ModeID, Format=TOP10): answers "SERVER_" and the mode's 10 best scores,
 //   best first (ties: earlier first), as name_COL_info_COL_score_COL_rank joined by _ROW_.
-// Every answer is HTTP 200 (the client hangs until its 10 s watchdog on anything else). Scores are kept in
+// Every answer is HTTP 200 (the client takes anything else as a failed request). Scores are kept in
 // memory only and are lost when the program ends.
 using System.Net;
 using System.Net.Sockets;

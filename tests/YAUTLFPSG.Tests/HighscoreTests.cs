@@ -19,13 +19,11 @@ namespace YAUTLFPSG.Tests
         const string UrlVariable = "YAUTLFPSG_HIGHSCORE_URL";
 
         // Sets what HighScoreQueryScreen sets on "Submit", calls Highscore.Sync() and waits until the sync
-        // thread has taken the request (DoSendScore cleared) and finished (ConnectionInProgress false).
-        // releaseWaits pulses Highscore.allDone as the 10 s watchdog (KillHighscoreThread) does: RespCallback
-        // does not set it after a failed request, so webPost waits for it. (Against a refused port an early
-        // pulse is harmless: the request stream is local and only the guarded response path fails.) The
-        // watchdog itself must not fire: it calls GameForm.ScreenManager.AddScreen, GameForm.ScreenManager
-        // is null in tests, and the NullReferenceException on its timer thread ends the test host.
-        static void Submit(string mode, string nick, int score, bool releaseWaits = false)
+        // thread has taken the request (DoSendScore cleared) and finished (ConnectionInProgress false),
+        // failed requests included, well before the 10 s watchdog (KillHighscoreThread). The watchdog
+        // itself must not fire: it calls GameForm.ScreenManager.AddScreen, GameForm.ScreenManager is null
+        // in tests, and the NullReferenceException on its timer thread ends the test host.
+        static void Submit(string mode, string nick, int score)
         {
             Highscore.DoSendScore = true;
             Highscore.Nick = nick;
@@ -44,9 +42,7 @@ namespace YAUTLFPSG.Tests
                     Highscore.ConnectionInProgress = false;
                     Assert.Fail("The highscore sync did not end within 7 s.");
                 }
-                if (releaseWaits)
-                    Highscore.allDone.Set();
-                Thread.Sleep(releaseWaits ? 100 : 10);
+                Thread.Sleep(10);
             }
             // The sync is over: stop its watchdog, which would otherwise fire 10 s later into
             // whatever runs then.
@@ -150,21 +146,33 @@ namespace YAUTLFPSG.Tests
         }
 
         // Fault 10 (game-data.md §5.11): a failed request must leave Fail true after the sync, so that
-        // HighScoreQueryScreen shows "Submit failed, retry?" rather than "Score submitted!".
+        // HighScoreQueryScreen shows "Submit failed, retry?" rather than "Score submitted!". A refused
+        // port and a server that answers 500 both end each request at once, not at the watchdog.
         [Fact]
-        public void FailStaysTrueWhenTheServerRefuses()
+        public void FailStaysTrueWhenTheServerRefusesOrAnswersAnError()
         {
-            Environment.SetEnvironmentVariable(UrlVariable, "http://127.0.0.1:" + FreePort() + "/tiltcat/");
-            try
+            using var errors = new HttpListener();
+            string errorUrl = "http://127.0.0.1:" + FreePort() + "/";
+            errors.Prefixes.Add(errorUrl);
+            errors.Start();
+            _ = System.Threading.Tasks.Task.Run(() =>
             {
-                Submit("tc_pc_v1", "alice", 500, releaseWaits: true);
-                Assert.True(Highscore.Fail);
-                Assert.Null(Highscore.TiltCat);
-                Assert.Null(Highscore.Adventure);
-            }
-            finally
+                while (errors.IsListening) { var c = errors.GetContext(); c.Response.StatusCode = 500; c.Response.Close(); }
+            });
+            foreach (string url in new[] { "http://127.0.0.1:" + FreePort() + "/tiltcat/", errorUrl + "tiltcat/" })
             {
-                Environment.SetEnvironmentVariable(UrlVariable, null);
+                Environment.SetEnvironmentVariable(UrlVariable, url);
+                try
+                {
+                    Submit("tc_pc_v1", "alice", 500);
+                    Assert.True(Highscore.Fail);
+                    Assert.Null(Highscore.TiltCat);
+                    Assert.Null(Highscore.Adventure);
+                }
+                finally
+                {
+                    Environment.SetEnvironmentVariable(UrlVariable, null);
+                }
             }
         }
     }
