@@ -35,10 +35,13 @@ namespace YAUTLFPSG
             public WebRequest request;
             public WebResponse response;
             public Stream responseStream;
+            public Decoder decoder;
 
             public RequestState()
             {
                 bufferRead = new byte[BUFFER_SIZE];
+                // Keeps the bytes of a character that a read splits until the next read.
+                decoder = Encoding.UTF8.GetDecoder();
                 requestData = new StringBuilder("");
                 request = null;
                 responseStream = null;
@@ -194,7 +197,9 @@ namespace YAUTLFPSG
                 int read = responseStream.EndRead(asyncResult);
                 if (read > 0)
                 {
-                    rs.requestData.Append(Encoding.UTF8.GetString(rs.bufferRead, 0, read));
+                    char[] chars = new char[rs.decoder.GetCharCount(rs.bufferRead, 0, read)];
+                    rs.decoder.GetChars(rs.bufferRead, 0, read, chars, 0);
+                    rs.requestData.Append(chars);
                     responseStream.BeginRead(rs.bufferRead, 0, BUFFER_SIZE, new AsyncCallback(ReadCallBack), rs);
                 }
                 else
