@@ -298,6 +298,9 @@ namespace YAUTLFPSG
         public static void Sync()
         {
             
+            // The previous sync's watchdog must not fire into this one.
+            if (HighScoreTimer != null)
+                HighScoreTimer.Dispose();
             TimerCallback timerCB = new TimerCallback(KillHighscoreThread);
             HighScoreTimer = new Timer(timerCB, null, TimeSpan.FromSeconds(10), TimeSpan.FromHours(24));
 
