@@ -184,6 +184,9 @@ namespace YAUTLFPSG
             {
                 Fail = true;
                 Logger.Log("error.log", e.ToString());
+                // An error status comes with its response, which holds the connection until closed.
+                if (e is WebException && ((WebException)e).Response != null)
+                    ((WebException)e).Response.Close();
                 allDone.Set();
             }
         }
