@@ -156,6 +156,12 @@ namespace YAUTLFPSG.Screen
 
         public override void HandleInput(InputHelper input, GameTime gameTime)
         {
+            // The mouse wheel scrolls the rows one margin a notch, within 0 to _maxOffset.
+            if (input.ScrollWheelDelta != 0)
+            {
+                _menuOffset = MathHelper.Clamp(_menuOffset - input.ScrollWheelDelta / 120f * _menuBorderMargin, 0, _maxOffset);
+                _scrollLock = true;
+            }
             int hoverEntry = GetMenuEntryAt(input.Cursor);
 
             // While _scrollLock is set, hovering selects nothing. It is cleared below, so it only

@@ -28,6 +28,15 @@ namespace YAUTLFPSG.Screen
         public GamePadState GamePadState { get; private set; }
 
         /// <summary>
+        /// How far the mouse wheel turned since the previous frame: 120 a notch, positive away
+        /// from the user.
+        /// </summary>
+        public int ScrollWheelDelta
+        {
+            get { return MouseState.ScrollWheelValue - _lastMouseState.ScrollWheelValue; }
+        }
+
+        /// <summary>
         /// Takes this frame's states; the current ones become the previous ones. The
         /// ScreenManager calls it once per frame.
         /// </summary>
